@@ -128,6 +128,17 @@ public class ThemaSaveData
     }
 }
 
+/// <summary>
+/// What the save file holds: the progress and the owned flags of every theme and vehicle.
+/// </summary>
+[Serializable]
+public class SaveData
+{
+    public GamePlayData m_gamePlayData;
+    public List<ThemaSaveData> m_ThemaDataList = new List<ThemaSaveData>();
+    public List<VehicleSaveData> m_VehicleDataList = new List<VehicleSaveData>();
+}
+
 [Serializable]
 public class UserData
 {

@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// A list of achievement thresholds; Init fills it and CheckAchievement reports each one reached.
+/// </summary>
+public abstract class AchievmentBase<T>
+{
+    protected List<T> m_achievementList = new List<T>();
+
+    public abstract void Init();
+
+    public abstract void CheckAchievement(T value, Action<AchievementResult, T> result);
+}

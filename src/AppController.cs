@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// Starts the services at launch: ads, social sign-in and, on Android, the storage permission.
+/// </summary>
+public class AppController : MonoSingleton<AppController>
+{
+    void Start()
+    {
+        AdManager.Instance.initialize();
+        SocialManager.Instance.m_social.SignIn();
+
+        // Without the storage permission the game cannot save, so it quits.
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            AndroidNativeManager.Instance.AndroidPerMissionCheck((bool granted) =>
+            {
+                if (!granted)
+                {
+                    Application.Quit();
+                }
+            });
+        }
+    }
+
+    public bool IsInternetReachable()
+    {
+        return Application.internetReachability != NetworkReachability.NotReachable;
+    }
+}

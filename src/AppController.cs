@@ -10,7 +10,7 @@ public class AppController : MonoSingleton<AppController>
         AdManager.Instance.initialize();
         SocialManager.Instance.m_social.SignIn();
 
-        // Without the storage permission the game cannot save, so it quits.
+        // A denied storage permission quits the game.
         if (Application.platform == RuntimePlatform.Android)
         {
             AndroidNativeManager.Instance.AndroidPerMissionCheck((bool granted) =>

@@ -44,7 +44,7 @@ namespace DG.Tweening
         /// <summary>
         /// Kills the target's tweens without completing them.
         /// </summary>
-        public static int DOKill(this Component target, bool complete = false)
+        public static int DOKill(this Component target)
         {
             return s_tweens.RemoveAll(t => ReferenceEquals(t.m_target, target));
         }

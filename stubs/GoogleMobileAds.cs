@@ -2,7 +2,6 @@
 // here: every load fails through OnAdFailedToLoad with a message that says so, nothing is ever
 // loaded, and Show, Hide and Destroy only print.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
@@ -16,33 +15,24 @@ namespace GoogleMobileAds.Api
     public class AdSize
     {
         public const int FullWidth = -1;
-        public readonly int Width;
-        public readonly int Height;
 
         public AdSize(int width, int height)
         {
-            Width = width;
-            Height = height;
         }
     }
 
     public class AdRequest
     {
-        public readonly List<string> TestDevices = new List<string>();
-
         public class Builder
         {
-            private readonly AdRequest m_request = new AdRequest();
-
             public Builder AddTestDevice(string deviceId)
             {
-                m_request.TestDevices.Add(deviceId);
                 return this;
             }
 
             public AdRequest Build()
             {
-                return m_request;
+                return new AdRequest();
             }
         }
     }

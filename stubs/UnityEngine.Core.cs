@@ -266,11 +266,6 @@ namespace UnityEngine
             return m_gameObject.GetComponentInChildren<T>();
         }
 
-        public void SendMessage(string methodName, object value = null)
-        {
-            m_gameObject.SendMessage(methodName, value);
-        }
-
         /// <summary>
         /// The engine's messages (Awake, OnEnable, Start, Update, OnDisable, OnDestroy) for this component.
         /// </summary>
@@ -476,16 +471,10 @@ namespace UnityEngine
         public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
         public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
         public Transform parent { get { return m_parent; } set { SetParent(value); } }
-        public int childCount { get { return m_children.Count; } }
 
         public Transform root
         {
             get { return m_parent == null ? this : m_parent.root; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return m_children[index];
         }
 
         public Vector3 position

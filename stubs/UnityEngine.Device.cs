@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         internal readonly string m_className;
 
-        public AndroidJavaObject(string className, params object[] args)
+        public AndroidJavaObject(string className)
         {
             m_className = className;
         }

@@ -134,6 +134,13 @@ public class AdManager : MonoSingleton<AdManager>
 
     public void showBanner()
     {
+        var banner = getAdCom(AdCom.eAdCom.AdMob);
+        if (null == banner)
+        {
+            return;
+        }
+
+        banner.showBanner();
     }
 
     public void hideBanner()
@@ -173,7 +180,22 @@ public class AdManager : MonoSingleton<AdManager>
 
     public eResult showPackage(AdCom.eAdType adType, Action<AdCom.eCallBackResult, AdCom.eAdCom> callback)
     {
-        return eResult.InternetNotRechable;
+        if (!MonoSingleton<AppController>.Instance.IsInternetReachable())
+        {
+            return eResult.InternetNotRechable;
+        }
+
+        for (int i = 0; i < m_adPackages[adType].adComCount; i++)
+        {
+            if (showCurAdPackage(adType, callback))
+            {
+                return eResult.Show;
+            }
+
+            m_adPackages[adType].setNextAdComIndex();
+        }
+
+        return eResult.Exhausted;
     }
 
     public void showApplicationQuit()

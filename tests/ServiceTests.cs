@@ -21,6 +21,20 @@ public class ServiceTests
     }
 
     [Fact]
+    public void AnAdPackageTriesEachNetworkAndTheBannerShows()
+    {
+        Game.ToLobby();
+        AdManager.eResult result = AdManager.eResult.Show;
+        string output = Game.Output(() => result = AdManager.Instance.showPackage(AdCom.eAdType.Video, (r, adCom) => { }));
+        Assert.Equal(AdManager.eResult.Exhausted, result);
+        Assert.Contains("InterstitialAd.LoadAd", output);
+        Assert.Contains("BannerView.Show", Game.Output(() => AdManager.Instance.showBanner()));
+
+        Host.Reachability = NetworkReachability.NotReachable;
+        Assert.Equal(AdManager.eResult.InternetNotRechable, AdManager.Instance.showPackage(AdCom.eAdType.Video, (r, adCom) => { }));
+    }
+
+    [Fact]
     public void TheBackKeyQuitsFromTheLobbyAndPausesARace()
     {
         Game.ToLobby();

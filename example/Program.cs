@@ -37,6 +37,12 @@ public static class Program
         switch (words[0])
         {
             case "click":
+                // NGUI's touch stops at the full-screen blocker while it is on.
+                if (GameObject.Find("m_noneTouchArea") != null)
+                {
+                    output.WriteLine("touch is blocked");
+                    return;
+                }
                 GameObject target = GameObject.Find(argument);
                 if (target == null)
                 {

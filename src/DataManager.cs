@@ -75,8 +75,6 @@ public class DataManager : MonoSingleton<DataManager>
         for (int i = 0; i < vehicleData.Length; i++)
         {
             VehicleData vehicle = ScriptableObject.CreateInstance<VehicleData>();
-            // VehicleData.CopyData always sets m_isGetVehicle to true, so every vehicle starts
-            // owned whatever the asset says.
             vehicle.CopyData(vehicleData[i]);
             vehicle.m_uiTex = Resources.Load<Texture>(vehicleData[i].m_uiTexPath);
             m_vehicleDataTable.Add(vehicle);
@@ -274,9 +272,9 @@ public class DataManager : MonoSingleton<DataManager>
             else
             {
                 m_gamePlayData.m_lastScore = gameManager.m_IngameScore;
-                // The score is reported only when the best score was not beaten.
-                MonoSingleton<SocialManager>.Instance.m_social.ReportScore(m_gamePlayData.m_bestScore);
             }
+
+            MonoSingleton<SocialManager>.Instance.m_social.ReportScore(m_gamePlayData.m_bestScore);
 
             m_gamePlayData.m_totalScore += gameManager.m_IngameScore;
         }

@@ -145,9 +145,6 @@ public class UserData
     public string m_gameVer = null;
 }
 
-/// <summary>
-/// Unlike ThemaData, CopyData here marks the copy as owned regardless of the source.
-/// </summary>
 [Serializable]
 public class VehicleData : ScriptableObject
 {
@@ -171,7 +168,7 @@ public class VehicleData : ScriptableObject
     public void CopyData(VehicleData data)
     {
         m_idx = data.m_idx;
-        m_isGetVehicle = true;
+        m_isGetVehicle = data.m_isGetVehicle;
         m_resPath = data.m_resPath;
         m_levelCondition = data.m_levelCondition;
         m_scoreCondition = data.m_scoreCondition;

@@ -36,12 +36,12 @@ static class Game
     }
 
     /// <summary>
-    /// Boots and waits for the lobby of the Intro scene.
+    /// Boots and waits for the lobby of the Intro scene, past the moment its touch is blocked.
     /// </summary>
     public static void ToLobby(string dataPath = null, Action beforeBoot = null)
     {
         Boot(dataPath, beforeBoot);
-        Host.RunSeconds(5);
+        Host.RunSeconds(6);
         Assert.NotNull(Find<LobbyTopPanel>());
     }
 

@@ -50,6 +50,8 @@ public class LobbyTests
         Game.Boot();
         Host.RunSeconds(4.2f);
         Assert.NotNull(GameObject.Find("m_noneTouchArea"));
+        Game.Command("click m_toggleOption");
+        Assert.False(Game.Active<OptionPanel>());
         Host.RunSeconds(1.5f);
         Assert.Null(GameObject.Find("m_noneTouchArea"));
     }
@@ -63,7 +65,7 @@ public class LobbyTests
         data.m_lastScore = 120;
         data.m_bestDriveTime = 12.9f;
         data.m_lastDriveTime = 7.2f;
-        Host.RunSeconds(5);
+        Host.RunSeconds(6);
 
         Assert.Equal("300", Game.Label("m_bestScore"));
         Assert.Equal("120", Game.Label("m_lastScore"));
@@ -110,14 +112,14 @@ public class LobbyTests
         data.m_gamePlayData.m_totalScore = 900;
         data.m_gamePlayData.m_bestDriveTime = 61.5f;
         data.m_ThemaDataList[1].m_isGetThema = true;
-        Host.RunSeconds(5);
+        Host.RunSeconds(6);
 
         Game.Command("click m_toggleRecord");
         Assert.Equal("7", Game.Label("m_playCount"));
         Assert.Equal("900", Game.Label("m_totalScore"));
         Assert.Equal("61 sec", Game.Label("m_bestDriveTime"));
         Assert.Equal("2 / 4", Game.Label("m_themaCount"));
-        Assert.Equal("4 / 4", Game.Label("m_vehicleCount"));
+        Assert.Equal("1 / 4", Game.Label("m_vehicleCount"));
 
         string output = Game.Output(() =>
         {

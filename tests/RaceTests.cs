@@ -91,9 +91,10 @@ public class RaceTests
         GamePlayData play = data.m_gamePlayData;
         Assert.Equal(new[] { 3, 34, 92 }, new[] { play.m_level, play.m_curExp, play.m_levelExp });
         Assert.Equal(new[] { 200, 200, 200 }, new[] { play.m_bestScore, play.m_lastScore, play.m_totalScore });
-        Assert.DoesNotContain("ReportScore", first);
+        Assert.Contains("PlayGamesPlatform.ReportScore: 200", first);
         Assert.Contains("ACHIEVEMENT_ID_LEVEL_3", first);
         Assert.Equal(new[] { true, true, true, false }, data.m_ThemaDataList.Select(t => t.m_isGetThema));
+        Assert.Equal(new[] { true, true, true, false }, data.m_VehicleDataList.Select(v => v.m_isGetVehicle));
 
         game.StartRace();
         game.m_IngameScore = 50;

@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// A list of achievement thresholds; Init fills it and CheckAchievement reports each one reached.
+/// A list of achievement thresholds; Init fills it and CheckAchievement reports the highest one
+/// reached, once.
 /// </summary>
 public abstract class AchievmentBase<T>
 {

@@ -99,6 +99,7 @@ public class AdManager : MonoSingleton<AdManager>
         var comp = GetComponentInChildren<T>();
         if (null != comp)
         {
+            m_adComs.Add(type, comp);
             return;
         }
 
@@ -250,6 +251,6 @@ public class AdManager : MonoSingleton<AdManager>
             return;
         }
 
-        adBlock.SetActive(false);
+        adBlock.SetActive(active);
     }
 }

@@ -168,7 +168,7 @@ public class DataManager : MonoSingleton<DataManager>
 
             // FileMode.Create truncates an existing file, so a shorter payload leaves no trailing
             // bytes behind.
-            FileStream fs = File.Open(Application.persistentDataPath + "/D_001.dat", FileMode.Create);
+            using FileStream fs = File.Open(Application.persistentDataPath + "/D_001.dat", FileMode.Create);
 
             fs.Write(encryptBytes, 0, encryptBytes.Length);
             fs.Close();
@@ -185,11 +185,12 @@ public class DataManager : MonoSingleton<DataManager>
 
     public bool LoadData()
     {
+        FileStream fs = null;
         try
         {
             // OpenOrCreate can leave a zero-length file behind; that case is filled by writing the
             // current in-memory state first.
-            FileStream fs = File.Open(Application.persistentDataPath + "/D_001.dat", FileMode.OpenOrCreate);
+            fs = File.Open(Application.persistentDataPath + "/D_001.dat", FileMode.OpenOrCreate);
 
             if (fs.Length == 0)
             {
@@ -253,6 +254,7 @@ public class DataManager : MonoSingleton<DataManager>
         {
             // Covers a missing key, corrupt ciphertext, bad JSON and a null loadData; in-memory
             // state may already be partly overwritten by then.
+            fs?.Close();
             return false;
         }
     }

@@ -439,7 +439,7 @@ public static class G_Debug {
 				    }
 				    break;
 			    }
-			    // In this overload, Assert is written as an error.
+			    // Assert is written as an error.
 			    case LogType.Assert:
 			    case LogType.Error:
 			    case LogType.Exception: {
@@ -476,6 +476,7 @@ public static class G_Debug {
 					}
 					break;
 				}
+				case LogType.Assert:
 				case LogType.Error:
 				case LogType.Exception: {
 					if (context == null) {
@@ -484,9 +485,6 @@ public static class G_Debug {
 					else {
 						UnityEngine.Debug.LogError(_message, context);
 					}
-					break;
-				}
-				case LogType.Assert: {
 					break;
 				}
 			}
@@ -516,6 +514,7 @@ public static class G_Debug {
 					}
 					break;
 				}
+				case LogType.Assert:
 				case LogType.Error:
 				case LogType.Exception: {
 					if (context == null) {
@@ -524,9 +523,6 @@ public static class G_Debug {
 					else {
 						UnityEngine.Debug.LogErrorFormat(context, _message, args);
 					}
-					break;
-				}
-				case LogType.Assert: {
 					break;
 				}
 			}

@@ -28,9 +28,9 @@ public class LogoPanel : UIBase
 
         OnEnableEvent +=()=>
         {
-            // Alpha goes from its current value to 1 over 1 second, starting after a 3 second
+            // Alpha goes from its current value to 0 over 1 second, starting after a 3 second
             // delay.
-            var tweenAlpha = TweenAlpha.Begin(gameObject, 1, 1, 3);
+            var tweenAlpha = TweenAlpha.Begin(gameObject, 1, 0, 3);
             tweenAlpha.method = UITweener.Method.EaseOut;
             tweenAlpha.SetOnFinished(new EventDelegate(()=>
             {

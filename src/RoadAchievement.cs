@@ -25,6 +25,10 @@ public class RoadAchievement : AchievmentBase<int>
             if (m_achievementList[i] <= lv)
             {
                 result(AchievementResult.Success, m_achievementList[i]);
+
+                m_achievementList.Remove(m_achievementList[i]);
+
+                return;
             }
         }
 

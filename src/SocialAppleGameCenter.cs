@@ -31,8 +31,8 @@ public class SocialAppleGameCenter : ISocialPlatform
 
     public void ShowAchievementUI()
     {
-        // When the user is not signed in, the UI is requested right away below and again from the
-        // callback once sign-in succeeds.
+        // When the user is not signed in, the UI is requested from the callback once sign-in
+        // succeeds.
         if(!Social.localUser.authenticated)
         {
             Social.localUser.Authenticate((bool success) =>
@@ -42,6 +42,7 @@ public class SocialAppleGameCenter : ISocialPlatform
                     Social.ShowAchievementsUI();
                 }
             });
+            return;
         }
         Social.ShowAchievementsUI();
     }
@@ -57,6 +58,7 @@ public class SocialAppleGameCenter : ISocialPlatform
                     Social.ShowLeaderboardUI();
                 }
             });
+            return;
         }
         Social.ShowLeaderboardUI();
     }

@@ -72,6 +72,7 @@ public class SocialGooglePlayGames : ISocialPlatform, IUnlockAcheivement
                     PlayGamesPlatform.Instance.ShowAchievementsUI();
                 }
             });
+            return;
         }
         PlayGamesPlatform.Instance.ShowAchievementsUI();
     }
@@ -92,6 +93,7 @@ public class SocialGooglePlayGames : ISocialPlatform, IUnlockAcheivement
                     PlayGamesPlatform.Instance.ShowLeaderboardUI();
                 }
             });
+            return;
         }
         PlayGamesPlatform.Instance.ShowLeaderboardUI();
     }

@@ -116,9 +116,9 @@ public class SoundManager : MonoSingleton<SoundManager>
             for (int i = 0; i < m_bgmSpeakerPool.Count; i++)
             {
                 Speaker speaker = m_bgmSpeakerPool[i];
-                // A speaker with no clip starts at once and fades its volume to 0.5 over curFadeIn
-                // seconds.
-                if (!speaker.m_sound.clip)
+                // A speaker with no clip, or one stopped or paused, starts at once and fades its
+                // volume to 0.5 over curFadeIn seconds.
+                if (!speaker.m_sound.clip || !speaker.m_sound.isPlaying)
                 {
                     speaker.m_sound.clip = temp.Clip;
                     speaker.m_sound.DOFade(0.5f, curFadeIn);
@@ -127,8 +127,7 @@ public class SoundManager : MonoSingleton<SoundManager>
                     return;
                 }
                 // DOKill cancels any fade still running before the fade-out, and the clip swap
-                // waits for that fade to finish. A speaker that holds a clip but is not playing is
-                // left alone, and the request is dropped.
+                // waits for that fade to finish.
                 if (speaker.m_sound.isPlaying)
                 {
                     speaker.m_sound.DOKill();
@@ -148,8 +147,8 @@ public class SoundManager : MonoSingleton<SoundManager>
             foreach (Speaker speaker in m_seSpeakerPool)
             {
                 // A free speaker that last held the same clip is restarted, so one clip never
-                // overlaps itself. Other free speakers that hold a different clip are passed over,
-                // and if no speaker qualifies the sound is dropped.
+                // overlaps itself; another free speaker takes the new clip. If no speaker is free
+                // the sound is dropped.
                 if (speaker.m_playType == SoundPlayType.None || !speaker.m_sound.isPlaying || !speaker.m_sound.clip)
                 {
                     if (speaker.m_sound.clip)
@@ -163,7 +162,6 @@ public class SoundManager : MonoSingleton<SoundManager>
                             speaker.m_sound.Play();
                             return;
                         }
-                        continue;
                     }
                     speaker.m_sound.clip = temp.Clip;
                     speaker.m_playType = playType;

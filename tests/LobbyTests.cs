@@ -126,8 +126,10 @@ public class LobbyTests
             Game.Command("click m_btnAchivement");
             Game.Command("click m_btnLeaderBoard");
         });
-        Assert.Contains("PlayGamesPlatform.ShowAchievementsUI", output);
-        Assert.Contains("PlayGamesPlatform.ShowLeaderboardUI", output);
+        // No account here: sign-in is asked for and fails, so neither screen is requested.
+        Assert.Contains("Social.localUser.Authenticate", output);
+        Assert.DoesNotContain("PlayGamesPlatform.ShowAchievementsUI", output);
+        Assert.DoesNotContain("PlayGamesPlatform.ShowLeaderboardUI", output);
     }
 
     [Fact]
@@ -154,5 +156,10 @@ public class LobbyTests
         {
             Assert.NotEqual(changes[i - 1], changes[i]);
         }
+
+        SoundManager.Instance.Stop(SoundType.Bgm);
+        SoundManager.Instance.Play("BGM_2", SoundType.Bgm, SoundPlayType.Full);
+        Assert.True(bgm.isPlaying);
+        Assert.Equal("BGM_2", bgm.clip.name);
     }
 }

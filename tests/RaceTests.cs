@@ -118,7 +118,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void AchievementsReportEachThresholdReached()
+    public void AchievementsReportTheHighestThresholdReachedOnce()
     {
         Game.Boot();
         List<string> results = new List<string>();
@@ -141,12 +141,14 @@ public class RaceTests
         RoadAchievement road = new RoadAchievement();
         road.Init();
         road.CheckAchievement(3, (result, value) => results.Add(result + " " + value));
-        Assert.Equal(new[] { "Success 3", "Success 2", "Success 1", "Fail 0" }, results);
+        road.CheckAchievement(3, (result, value) => results.Add(result + " " + value));
+        Assert.Equal(new[] { "Success 3", "Success 2" }, results);
 
         results.Clear();
         VehicleAchievement vehicle = new VehicleAchievement();
         vehicle.Init();
         vehicle.CheckAchievement(2, (result, value) => results.Add(result + " " + value));
-        Assert.Equal(new[] { "Success 2", "Success 1", "Fail 0" }, results);
+        vehicle.CheckAchievement(0, (result, value) => results.Add(result + " " + value));
+        Assert.Equal(new[] { "Success 2", "Fail 0" }, results);
     }
 }

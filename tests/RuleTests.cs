@@ -89,6 +89,8 @@ public class RuleTests
             G_Debug.RemoveFlag(Category.Race);
             Assert.Equal("", Game.Output(() => G_Debug.Log(Category.Race, "hidden")));
             Assert.Contains("▷ shown", Game.Output(() => G_Debug.Log("shown")));
+            Assert.Contains("Error: ▷ a1", Game.Output(() => G_Debug.LogAssertion("a", 1)));
+            Assert.Contains("Error: ▷ b2", Game.Output(() => G_Debug.LogAssertionFormat("b{0}", 2)));
 
             G_Debug.AddFlag(Category.Race);
             G_Debug.SetColor(LogType.Log, Category.Race, "#FF0000FF");

@@ -74,7 +74,7 @@ public class ServiceTests
                 GameManager.Instance.m_IngameScore = 50;
                 GameManager.Instance.EndRace(EndRaceType.HOME);
             });
-            Assert.Equal(reachable, output.Contains("PlayGamesPlatform.ShowAchievementsUI"));
+            Assert.Equal(reachable, output.Contains("Social.localUser.Authenticate"));
             Assert.Equal(reachable, output.Contains("PlayGamesPlatform.ReportScore: 100"));
         }
 

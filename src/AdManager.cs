@@ -181,7 +181,7 @@ public class AdManager : MonoSingleton<AdManager>
 
     public eResult showPackage(AdCom.eAdType adType, Action<AdCom.eCallBackResult, AdCom.eAdCom> callback)
     {
-        if (!MonoSingleton<AppController>.Instance.IsInternetReachable())
+        if (!AppController.Instance.IsInternetReachable())
         {
             return eResult.InternetNotRechable;
         }

@@ -261,7 +261,7 @@ public class DataManager : MonoSingleton<DataManager>
 
     public void CollectSaveData()
     {
-        var gameManager = MonoSingleton<GameManager>.Instance;
+        var gameManager = GameManager.Instance;
         
         // A score of zero or less leaves the score statistics untouched.
         if (gameManager.m_IngameScore > 0)
@@ -276,7 +276,7 @@ public class DataManager : MonoSingleton<DataManager>
                 m_gamePlayData.m_lastScore = gameManager.m_IngameScore;
             }
 
-            MonoSingleton<SocialManager>.Instance.m_social.ReportScore(m_gamePlayData.m_bestScore);
+            SocialManager.Instance.m_social.ReportScore(m_gamePlayData.m_bestScore);
 
             m_gamePlayData.m_totalScore += gameManager.m_IngameScore;
         }

@@ -37,7 +37,7 @@ public class RoadManager : MonoSingleton<RoadManager>
             return;
         }
 
-        m_GM = MonoSingleton<GameManager>.Instance;
+        m_GM = GameManager.Instance;
         m_playerGuide = m_GM.m_playerGuide;
         m_transform = transform;
         m_curRoad.gameObject.SetActive(false);
@@ -65,7 +65,7 @@ public class RoadManager : MonoSingleton<RoadManager>
             return;
         }
 
-        List<ObstacleSetData> obSetDatas = MonoSingleton<DataManager>.Instance.m_obstacleSetDataTable;
+        List<ObstacleSetData> obSetDatas = DataManager.Instance.m_obstacleSetDataTable;
         // Example: a speed of 5 at pos with 4 curves gives 20 units per unit of t, so an offset of
         // 10 moves t by 0.5.
         float copy = CalcOffset(pos, offset);

@@ -58,7 +58,7 @@ public class SocialGooglePlayGames : ISocialPlatform, IUnlockAcheivement
     public void ShowAchievementUI()
     {
         // With no connection reported by AppController, the call is skipped without any feedback.
-        if(!MonoSingleton<AppController>.Instance.IsInternetReachable())
+        if(!AppController.Instance.IsInternetReachable())
         {
             return;
         }
@@ -79,7 +79,7 @@ public class SocialGooglePlayGames : ISocialPlatform, IUnlockAcheivement
 
     public void ShowLeaderBoardUI()
     {
-        if (!MonoSingleton<AppController>.Instance.IsInternetReachable())
+        if (!AppController.Instance.IsInternetReachable())
         {
             return;
         }
@@ -100,7 +100,7 @@ public class SocialGooglePlayGames : ISocialPlatform, IUnlockAcheivement
 
     public void ReportScore(long score)
     {
-        if (!MonoSingleton<AppController>.Instance.IsInternetReachable())
+        if (!AppController.Instance.IsInternetReachable())
         {
             return;
         }

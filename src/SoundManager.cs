@@ -40,8 +40,8 @@ public class SoundManager : MonoSingleton<SoundManager>
 
         // The holders follow the saved settings, and deactivating a holder silences every speaker
         // under it.
-        SetActiveBgm(MonoSingleton<DataManager>.Instance.m_gamePlayData.m_isBGM);
-        SetActiveSE(MonoSingleton<DataManager>.Instance.m_gamePlayData.m_isSE);
+        SetActiveBgm(DataManager.Instance.m_gamePlayData.m_isBGM);
+        SetActiveSE(DataManager.Instance.m_gamePlayData.m_isSE);
 
     }
 

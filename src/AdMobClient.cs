@@ -188,7 +188,7 @@ public class AdMobClient : AdCom
 
     #endregion
 
-    #region HandlevVdeo
+    #region HandleVideo
 
     public void HandleVideoLoaded(object sender, EventArgs args)
     {

@@ -277,7 +277,7 @@ public static class G_Debug {
 
 	private static bool HasFlag(this ulong variable) {
 		// Tests only bit 0, which is the Default category.
-		return ((ulong)variable & 1) == 1;
+		return (variable & 1) == 1;
 	}
 	private static bool HasFlag(this ulong variable01, Enum variable02, out ulong number02) {
         // A null category becomes 0. A mask of 0 ANDs to 0, so None or null always passes the

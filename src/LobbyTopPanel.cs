@@ -43,7 +43,7 @@ public class LobbyTopPanel : UIBase
             m_labelLevel.text = m_level.ToString();
             m_labelExp.text = string.Format("{0} / {1}", m_curExp, m_levelExp);
             // levelExp must not be zero here, or the fill becomes NaN or infinity.
-            m_imgGaugeFront.fillAmount = (float)m_curExp / (float)m_levelExp;
+            m_imgGaugeFront.fillAmount = (float)m_curExp / m_levelExp;
 
             m_levelEffect.gameObject.SetActive(false);
             m_gaugeEffect.gameObject.SetActive(false);
@@ -75,7 +75,7 @@ public class LobbyTopPanel : UIBase
             m_level = 30;
             m_labelLevel.text = m_level.ToString();
             m_labelExp.text = string.Format("{0} / {1}", 0, levelExp);
-            m_imgGaugeFront.fillAmount = (float)curExp / (float)levelExp;
+            m_imgGaugeFront.fillAmount = (float)curExp / levelExp;
             return;
         }
 
@@ -87,7 +87,7 @@ public class LobbyTopPanel : UIBase
 
         m_labelLevel.text = m_level.ToString();
         m_labelExp.text = string.Format("{0} / {1}", m_curExp, m_levelExp);
-        m_imgGaugeFront.fillAmount = (float)m_curExp / (float)m_levelExp;
+        m_imgGaugeFront.fillAmount = (float)m_curExp / m_levelExp;
     }
 
     IEnumerator CoUpdateExp()

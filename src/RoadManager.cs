@@ -68,12 +68,11 @@ public class RoadManager : MonoSingleton<RoadManager>
         List<ObstacleSetData> obSetDatas = DataManager.Instance.m_obstacleSetDataTable;
         // Example: a speed of 5 at pos with 4 curves gives 20 units per unit of t, so an offset of
         // 10 moves t by 0.5.
-        float copy = CalcOffset(pos, offset);
-        if (copy > 1)
+        float t = CalcOffset(pos, offset);
+        if (t > 1)
         {
             return;
         }
-        float t = copy;
         List<ObstacleSetData> targetDatas = new List<ObstacleSetData>();
         // Only sets of the requested difficulty are drawn from, so the table must hold at least
         // one set for each difficulty that is used.
@@ -116,8 +115,8 @@ public class RoadManager : MonoSingleton<RoadManager>
         while (t+dest <= pos2)
         {
             int rand = Random.Range(0, targetDatas.Count);
-            ObstacleSetData temp = targetDatas[rand];
-            for (int i = 0; i < temp.m_line1.Count; i++)
+            ObstacleSetData obstacleSet = targetDatas[rand];
+            for (int i = 0; i < obstacleSet.m_line1.Count; i++)
             {
                 if (t+dest >= pos2)
                 {
@@ -127,11 +126,11 @@ public class RoadManager : MonoSingleton<RoadManager>
                 // Both lanes of a row start from the same t, so the left and right items sit side
                 // by side. t then continues from wherever the right lane left it, and m_line2 must
                 // be at least as long as m_line1.
-                float temp2 = t;
+                float rowStart = t;
                 
-                CreatyByType(temp.m_line1[i], RoadLinePosType.Left, ref t);
-                t = temp2;
-                CreatyByType(temp.m_line2[i], RoadLinePosType.Right, ref t);
+                CreatyByType(obstacleSet.m_line1[i], RoadLinePosType.Left, ref t);
+                t = rowStart;
+                CreatyByType(obstacleSet.m_line2[i], RoadLinePosType.Right, ref t);
             }
         }
         targetDatas.Clear();
@@ -158,7 +157,7 @@ public class RoadManager : MonoSingleton<RoadManager>
             float dist = m_curRoad.Spline.GetVelocity(t).magnitude;
             dist *= m_curRoad.Spline.CurveCount;
             // Nothing still takes up an 8-unit slot, which keeps the rows evenly spaced.
-            t = t + ((float)8 / dist);
+            t = t + 8 / dist;
         }
         else if (obType == ObstacleType.Fence)
         {
@@ -187,10 +186,9 @@ public class RoadManager : MonoSingleton<RoadManager>
     private void CreateObstacle(ObstacleType type, ref float t, Vector3 offset)
     {
         Vector3 velo = m_curRoad.Spline.GetVelocity(t);
-        float dist;
-        dist = velo.magnitude;
+        float dist = velo.magnitude;
         dist *= m_curRoad.Spline.CurveCount;
-        t = t + ((float)8 / dist);
+        t = t + 8 / dist;
         if (t > 1)
         {
             return;
@@ -198,19 +196,19 @@ public class RoadManager : MonoSingleton<RoadManager>
         Vector3 position = m_curRoad.Spline.GetPoint(t);
         Vector3 dir = m_curRoad.Spline.GetDirection(t);
         float twist = m_curRoad.Spline.GetTwist(t);
-        Obstacle fence = SearchObstaclePool(type, false);
-        if (!fence)
+        Obstacle obstacle = SearchObstaclePool(type, false);
+        if (!obstacle)
         {
             return;
         }
-        fence.m_splinePos = t;
-        fence.m_transform.position = position;
+        obstacle.m_splinePos = t;
+        obstacle.m_transform.position = position;
         // The order matters: face along the road, roll by twist around the tangent, then move in
         // local space so the ±1.5 lane offset follows the banked road.
-        fence.m_transform.LookAt(position + dir);
-        fence.m_transform.RotateAround(position, dir, twist);
-        fence.m_transform.Translate(offset);
-        fence.gameObject.SetActive(true);
+        obstacle.m_transform.LookAt(position + dir);
+        obstacle.m_transform.RotateAround(position, dir, twist);
+        obstacle.m_transform.Translate(offset);
+        obstacle.gameObject.SetActive(true);
     }
 
     /// <summary>
@@ -251,10 +249,10 @@ public class RoadManager : MonoSingleton<RoadManager>
 
     private void InstantiateObstacle(Obstacle obs, ObstacleType type)
     {
-        Obstacle temp = Instantiate(obs, m_transform);
-        temp.gameObject.SetActive(false);
-        temp.m_transform.localPosition = Vector3.zero;
-        m_obstaclePool[type].Add(temp);
+        Obstacle obstacle = Instantiate(obs, m_transform);
+        obstacle.gameObject.SetActive(false);
+        obstacle.m_transform.localPosition = Vector3.zero;
+        m_obstaclePool[type].Add(obstacle);
     }
 
     /// <summary>
@@ -263,21 +261,21 @@ public class RoadManager : MonoSingleton<RoadManager>
     /// </summary>
     private Obstacle SearchObstaclePool(ObstacleType type, bool active)
     {
-        List<Obstacle> temp = m_obstaclePool[type];
-        for (int i = 0; i < temp.Count; i++)
+        List<Obstacle> pool = m_obstaclePool[type];
+        for (int i = 0; i < pool.Count; i++)
         {
             if (!active)
             {
-                if (!temp[i].ActiveSelf)
+                if (!pool[i].ActiveSelf)
                 {
-                    return temp[i];
+                    return pool[i];
                 }
             }
             else
             {
-                if (temp[i].ActiveSelf)
+                if (pool[i].ActiveSelf)
                 {
-                    return temp[i];
+                    return pool[i];
                 }
             }
         }
@@ -302,8 +300,8 @@ public class RoadManager : MonoSingleton<RoadManager>
         {
             for (int i = 0; i < pool.Value.Count; i++)
             {
-                float temp = pool.Value[i].m_splinePos;
-                if (temp >= start && temp <= end)
+                float splinePos = pool.Value[i].m_splinePos;
+                if (splinePos >= start && splinePos <= end)
                 {
                     if (pool.Value[i].ActiveSelf)
                     {

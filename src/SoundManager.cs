@@ -47,32 +47,32 @@ public class SoundManager : MonoSingleton<SoundManager>
 
     private void CreateSpeaker(int size, SoundType type)
     {
-        GameObject SpeakerTemp;
+        GameObject speakerObject;
         for (int i = 0; i < size; i++)
         {
             if (type == SoundType.Bgm)
             {
-                SpeakerTemp = new GameObject("Bgm_Speaker");
-                SpeakerTemp.transform.SetParent(m_bgmHolder);
-                SpeakerTemp.AddComponent<AudioSource>();
+                speakerObject = new GameObject("Bgm_Speaker");
+                speakerObject.transform.SetParent(m_bgmHolder);
+                speakerObject.AddComponent<AudioSource>();
                 // When the holder is active, AddComponent runs Speaker.Awake at once, which fills
                 // m_sound before it is configured below.
-                Speaker temp = SpeakerTemp.AddComponent<Speaker>();
-                temp.m_sound.playOnAwake = true;
-                temp.m_sound.loop = true;
+                Speaker speaker = speakerObject.AddComponent<Speaker>();
+                speaker.m_sound.playOnAwake = true;
+                speaker.m_sound.loop = true;
 
-                m_bgmSpeakerPool.Add(temp);
+                m_bgmSpeakerPool.Add(speaker);
             }
             else if (type == SoundType.SE)
             {
-                SpeakerTemp = new GameObject("SE_Speaker");
-                SpeakerTemp.transform.SetParent(m_seHolder);
-                SpeakerTemp.AddComponent<AudioSource>();
-                Speaker temp = SpeakerTemp.AddComponent<Speaker>();
-                temp.m_sound.playOnAwake = false;
-                temp.m_sound.loop = false;
+                speakerObject = new GameObject("SE_Speaker");
+                speakerObject.transform.SetParent(m_seHolder);
+                speakerObject.AddComponent<AudioSource>();
+                Speaker speaker = speakerObject.AddComponent<Speaker>();
+                speaker.m_sound.playOnAwake = false;
+                speaker.m_sound.loop = false;
 
-                m_seSpeakerPool.Add(temp);
+                m_seSpeakerPool.Add(speaker);
             }
         }
     }
@@ -110,7 +110,7 @@ public class SoundManager : MonoSingleton<SoundManager>
     public void Play(string name, SoundType type, SoundPlayType playType, float prevFadeOut = 1.0f, float curFadeIn = 1.0f)
     {
         // name must match a loaded clip, and an unknown name throws KeyNotFoundException.
-        SoundPackage temp = m_soundPackages[name];
+        SoundPackage package = m_soundPackages[name];
         if (type == SoundType.Bgm)
         {
             for (int i = 0; i < m_bgmSpeakerPool.Count; i++)
@@ -120,7 +120,7 @@ public class SoundManager : MonoSingleton<SoundManager>
                 // volume to 0.5 over curFadeIn seconds.
                 if (!speaker.m_sound.clip || !speaker.m_sound.isPlaying)
                 {
-                    speaker.m_sound.clip = temp.Clip;
+                    speaker.m_sound.clip = package.Clip;
                     speaker.m_sound.DOFade(0.5f, curFadeIn);
                     speaker.m_playType = playType;
                     speaker.m_sound.Play();
@@ -133,7 +133,7 @@ public class SoundManager : MonoSingleton<SoundManager>
                     speaker.m_sound.DOKill();
                     speaker.m_sound.DOFade(0, prevFadeOut).onComplete = delegate
                     {
-                        speaker.m_sound.clip = temp.Clip;
+                        speaker.m_sound.clip = package.Clip;
                         speaker.m_sound.DOFade(0.5f, curFadeIn);
                         speaker.m_playType = playType;
                         speaker.m_sound.Play();
@@ -154,16 +154,16 @@ public class SoundManager : MonoSingleton<SoundManager>
                     if (speaker.m_sound.clip)
                     {
                         //사운드 겹침 연주 방지
-                        if (speaker.m_sound.clip.name == temp.Clip.name)
+                        if (speaker.m_sound.clip.name == package.Clip.name)
                         {
-                            speaker.m_sound.clip = temp.Clip;
+                            speaker.m_sound.clip = package.Clip;
                             speaker.m_playType = playType;
                             speaker.m_sound.Stop();
                             speaker.m_sound.Play();
                             return;
                         }
                     }
-                    speaker.m_sound.clip = temp.Clip;
+                    speaker.m_sound.clip = package.Clip;
                     speaker.m_playType = playType;
                     speaker.m_sound.Stop();
                     speaker.m_sound.Play();
@@ -255,23 +255,23 @@ public class SoundManager : MonoSingleton<SoundManager>
         {
             if(m_bgmSpeakerPool != null && m_bgmSpeakerPool.Count > 0)
             {
-                int samplesTemp = m_bgmSpeakerPool[0].m_sound.timeSamples;
+                int playedSamples = m_bgmSpeakerPool[0].m_sound.timeSamples;
                 int clipSamples = m_bgmSpeakerPool[0].m_sound.clip.samples;
                 // At 80% of the clip a new track is chosen, for example at sample 800,000 of
                 // 1,000,000. m_isChanging blocks repeat triggers until playback drops back below
                 // 80%.
-                if (samplesTemp >= clipSamples * .8f && !m_isChanging)
+                if (playedSamples >= clipSamples * .8f && !m_isChanging)
                 {
                     m_isChanging = true;
-                    int randTemp = CheckRandIndex(Random.Range(0, 3));
-                    if (randTemp == 0)
+                    int randIndex = CheckRandIndex(Random.Range(0, 3));
+                    if (randIndex == 0)
                         Play("BGM_1", SoundType.Bgm, SoundPlayType.Full);
-                    else if (randTemp == 1)
+                    else if (randIndex == 1)
                         Play("BGM_2", SoundType.Bgm, SoundPlayType.Full);
                     else
                         Play("BGM_3", SoundType.Bgm, SoundPlayType.Full);
                 }
-                else if (samplesTemp < clipSamples * .8f)
+                else if (playedSamples < clipSamples * .8f)
                 {
                     m_isChanging = false;
                 }

@@ -121,34 +121,29 @@ public class GameFormula
 
     public static int CalcLevel(int curLv, int curExp, int levelExp, int getExp)
     {
-        // Works on copies, so the caller's values stay unchanged; only the resulting level is
-        // returned.
-        int _curLv = curLv;
-        int _curExp = curExp;
-        int _levelExp = levelExp;
-        int _getExp = getExp;
-
-        if (_curLv >= 30) // 30 이상 레벨상승 방지
+        // The arguments are copies, so the caller's values stay unchanged; only the resulting level
+        // is returned.
+        if (curLv >= 30) // 30 이상 레벨상승 방지
         {
-            _curLv = 30;
-            _curExp = 0;
-            _levelExp = LvToExp(_curLv);
-            return _curLv;
+            curLv = 30;
+            curExp = 0;
+            levelExp = LvToExp(curLv);
+            return curLv;
         }
 
-        _levelExp = LvToExp(_curLv);
-        Debug.Log("level : " + _curLv);
-        Debug.Log("level exp : " + _levelExp);
-        if (_levelExp <= _curExp + _getExp) // 만약 다음 레벨까지 필요 경험치가 현재의 경험치 + 획득한 경험치보다 적거나 같으면 
+        levelExp = LvToExp(curLv);
+        Debug.Log("level : " + curLv);
+        Debug.Log("level exp : " + levelExp);
+        if (levelExp <= curExp + getExp) // 만약 다음 레벨까지 필요 경험치가 현재의 경험치 + 획득한 경험치보다 적거나 같으면 
         {
-            _curLv++; // 레벨업
-            _curExp = _curExp + _getExp - _levelExp; // 현재 경험치 = 현재 경험치 + 획득한 경험치 - 레벨업에 필요한 경험치
-            CalcLevel(ref _curLv, ref _curExp, ref _levelExp, 0); // 레벨업이 한번이 아닐 수 있기 때문에, 재귀 이용해서 1레벨쩨 호출해서 획득했던 현재 경험치 만큼 레벨업 상태 검사
+            curLv++; // 레벨업
+            curExp = curExp + getExp - levelExp; // 현재 경험치 = 현재 경험치 + 획득한 경험치 - 레벨업에 필요한 경험치
+            CalcLevel(ref curLv, ref curExp, ref levelExp, 0); // 레벨업이 한번이 아닐 수 있기 때문에, 재귀 이용해서 1레벨쩨 호출해서 획득했던 현재 경험치 만큼 레벨업 상태 검사
         }
         else
-            _curExp += _getExp; // 검사 끝나면 현재 경험치 갱신 후 종료
+            curExp += getExp; // 검사 끝나면 현재 경험치 갱신 후 종료
 
-        return _curLv;
+        return curLv;
     }
 
     //점수->경험치 환산

@@ -17,8 +17,7 @@ public class AdMobClient : AdCom
     public override void initialize()
     {
         // Initialize the Google Mobile Ads SDK.
-        string appId = m_googleAppId;
-        MobileAds.Initialize(appId);
+        MobileAds.Initialize(m_googleAppId);
 
         m_reward = RewardBasedVideoAd.Instance;
         m_reward.OnAdLoaded += this.HandleRewardLoaded;
@@ -91,15 +90,13 @@ public class AdMobClient : AdCom
 
     private void requestBanner()
     {
-        string unitId = m_googleBannerUnitId;
-
         if (m_bannerView != null)
         {
             m_bannerView.Destroy();
         }
 
         // Create a full-width banner at the bottom of the screen.
-        m_bannerView = new BannerView(unitId, new AdSize(AdSize.FullWidth, 50), AdPosition.Bottom);
+        m_bannerView = new BannerView(m_googleBannerUnitId, new AdSize(AdSize.FullWidth, 50), AdPosition.Bottom);
         // Register for ad events.
         m_bannerView.OnAdLoaded += this.HandleAdLoaded;
         m_bannerView.OnAdFailedToLoad += this.HandleAdFailedToLoad;
@@ -113,15 +110,13 @@ public class AdMobClient : AdCom
 
     protected override void requestVideo()
     {
-        string unitId = m_googleVideoUnitId;
-
         if (m_video != null)
         {
             m_video.Destroy();
         }
 
         // Create an interstitial.
-        m_video = new InterstitialAd(unitId);
+        m_video = new InterstitialAd(m_googleVideoUnitId);
         // Register for ad events.
         m_video.OnAdLoaded += this.HandleVideoLoaded;
         m_video.OnAdFailedToLoad += this.HandleVideoFailedToLoad;
@@ -135,9 +130,7 @@ public class AdMobClient : AdCom
 
     protected override void requestReward()
     {
-        string unitId = m_googleRewardUnitId;
-
-        m_reward.LoadAd(CreateAdRequest(), unitId);
+        m_reward.LoadAd(CreateAdRequest(), m_googleRewardUnitId);
         m_isRecvedReward = false;
     }
 

@@ -143,11 +143,9 @@ public class RoadManager : MonoSingleton<RoadManager>
     /// </summary>
     private float CalcOffset(float pos, float offset)
     {
-        float result = pos;
-        float del = m_curRoad.Spline.GetVelocity(result).magnitude;
-        del *= m_curRoad.Spline.CurveCount;
-        result = result + (offset / del);
-        return result;
+        float speed = m_curRoad.Spline.GetVelocity(pos).magnitude;
+        speed *= m_curRoad.Spline.CurveCount;
+        return pos + offset / speed;
     }
 
     private void CreatyByType(ObstacleType obType, RoadLinePosType posType, ref float t)
@@ -286,10 +284,8 @@ public class RoadManager : MonoSingleton<RoadManager>
     /// Both bounds are inclusive. An end above 1 wraps, so 0.9..1.2 clears 0.9..1 and then 0..0.2.
     /// Only active items are reset.
     /// </summary>
-    public void RemovePoolRange(float pos, float pos2)
+    public void RemovePoolRange(float start, float end)
     {
-        float start = pos;
-        float end = pos2;
         if (end > 1)
         {
             RemovePoolRange(start, 1);
